@@ -276,6 +276,8 @@ namespace Gakvu
 
         public override void ApplyPalette(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette)
         {
+            if (rCam.room.game.DEBUGMODE)
+                return;
             Color col = this.bodyColor;
             if (ModManager.MSC)
             {
@@ -898,7 +900,7 @@ namespace Gakvu
             {
                 sLeaser.CleanSpritesAndRemove();
             }
-            if (sLeaser.sprites[this.firstBodySprite].isVisible == this.culled)
+            if (sLeaser.sprites[0].isVisible == this.culled)
             {
                 for (int jj = 0; jj < sLeaser.sprites.Length; jj++)
                 {
