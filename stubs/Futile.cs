@@ -23,20 +23,9 @@ public class FAtlasElement
 
 public class FAtlasManager
 {
-    // The host's own atlas: the names of its sprites that the plug-in asks for.
-    private static readonly string hostElements = Names("Legs", "A", 7) + " " + Names("LegsACrawling", "", 7) + " " + Names("LegsAClimbing", "", 7)
-        + " " + Names("LegsAOnPole", "", 7) + " " + Names("PlayerArm", "", 13) + " " + Names("BioSpear", "", 4)
-        + " BodyA HipsA LegsAAir0 LegsAPole LegsAVerticalPole LegsAWall OnTopOfTerrainHand OnTopOfTerrainHand2 Futile_White pixel guardEye WormEye Circle20";
-
-    private static string Names(string prefix, string infix, int count)
-    {
-        var names = new List<string>();
-        for (int i = 0; i < count; i++)
-        {
-            names.Add(prefix + infix + i);
-        }
-        return string.Join(" ", names);
-    }
+    // The host's own atlas: the names of its sprites that the plug-in asks for, and its numbered ones from 0.
+    private static readonly string hostElements = "BodyA HipsA LegsAAir0 LegsAPole LegsAVerticalPole LegsAWall OnTopOfTerrainHand OnTopOfTerrainHand2 Futile_White pixel guardEye WormEye Circle20";
+    private static readonly (string prefix, int count)[] hostNumberedElements = { ("LegsA", 7), ("LegsACrawling", 7), ("LegsAClimbing", 7), ("LegsAOnPole", 7), ("PlayerArm", 13), ("BioSpear", 4) };
 
     // Where the game keeps the mod's files.
     public string modFolder = Path.Combine(AppContext.BaseDirectory, "mod");
@@ -50,6 +39,13 @@ public class FAtlasManager
         foreach (string name in hostElements.Split(' '))
         {
             elements[name] = new FAtlasElement(name);
+        }
+        foreach ((string prefix, int count) in hostNumberedElements)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                elements[prefix + i] = new FAtlasElement(prefix + i);
+            }
         }
     }
 
