@@ -26,13 +26,13 @@ namespace Gakvu.Tests
         }
 
         [Theory]
-        [InlineData("arena, red", 0f)]
-        [InlineData("arena, default colours", -1f)]
-        [InlineData("arena, challenge", -1f)]
-        [InlineData("co-op", -2f)]
-        [InlineData("custom", -3f)]
-        [InlineData("slugpup", -4f)]
-        public void PlayerColourByItsRules(string setting, float hue)
+        [InlineData("arena, red")]
+        [InlineData("arena, default colours")]
+        [InlineData("arena, challenge")]
+        [InlineData("co-op")]
+        [InlineData("custom")]
+        [InlineData("slugpup")]
+        public void PlayerColourByItsRules(string setting)
         {
             ModManager.MSC = true;
             Player player = AddPlayer(setting == "slugpup" ? MoreSlugcatsEnums.SlugcatStatsName.Slugpup : SlugcatStats.Name.Red, 2);
@@ -46,8 +46,12 @@ namespace Gakvu.Tests
             rainWorld.options.jollyColorMode = Options.JollyColorMode.AUTO;
             SetJollyColors();
             rainWorld.options.customColors = setting == "custom" ? new[] { Body, Highlights } : null;
-            Color[] expected = { Custom.HSL2RGB(hue, 0.97f, 0.72f), Cyan, new Color(0.2f, 0.5f, 0.5f), Highlights, Color.white };
-            AssertColor(hue >= 0f ? expected[0] : expected[(int)-hue], player.ShortCutColor());
+            Color expected = setting == "arena, red" ? Custom.HSL2RGB(0f, 0.97f, 0.72f)
+                : setting == "co-op" ? new Color(0.2f, 0.5f, 0.5f)
+                : setting == "custom" ? Highlights
+                : setting == "slugpup" ? Color.white
+                : Cyan;
+            AssertColor(expected, player.ShortCutColor());
         }
 
         [Fact]
