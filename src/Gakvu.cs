@@ -27,10 +27,10 @@ namespace Gakvu
         private static void Init(On.RainWorld.orig_OnModsInit orig, RainWorld self)
         {
             orig.Invoke(self);
-            OnEnable();
             if (!initiated)
             {
                 initiated = true;
+                OnEnable();
                 Futile.atlasManager.LoadAtlas("atlases/GakvuFace");
                 Futile.atlasManager.LoadAtlas("atlases/GakvuFaceDetail");
                 Futile.atlasManager.LoadAtlas("atlases/GakvuHead");
@@ -164,7 +164,7 @@ namespace Gakvu
                     {
                         Vector2 vector4 = self.maggot.rotation;
                         vector4.Scale(new Vector2(25f, 25f));
-                        vector2 = Vector2.Lerp(self.maggot.bodyChunks[0].pos - vector4, self.maggot.bodyChunks[0].pos - vector4, timeStacker);
+                        vector2 = Vector2.Lerp(self.maggot.bodyChunks[0].lastPos - vector4, self.maggot.bodyChunks[0].pos - vector4, timeStacker);
                     }
                     Vector2 vector3 = Custom.PerpendicularVector(vector2, vector);
                     (sLeaser.sprites[0] as TriangleMesh).MoveVertice(i * 4, (vector + vector2) / 2f - vector3 * (num5 + num) * 0.5f - camPos);

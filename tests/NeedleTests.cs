@@ -87,6 +87,7 @@ namespace Gakvu.Tests
                 cord.points[i, 0] = cord.points[i, 1] = new Vector2(200f + 10f * i, 150f);
             }
             cord.maggot.bodyChunks[0].pos = new Vector2(300f, 160f);
+            cord.maggot.bodyChunks[0].lastPos = new Vector2(280f, 160f);
             room.AddObject(cord);
             return cord;
         }
@@ -105,6 +106,8 @@ namespace Gakvu.Tests
             Assert.All(mesh.vertices.Take(4), v => Assert.Equal(graphics.tail[0].pos - camera.pos, v));
             Assert.All(mesh.verticeColors.Take(4), c => AssertColor(graphics.eyeColor, c));
             Assert.Equal(new Vector2(300f, 135f) - camera.pos, (mesh.vertices[14] + mesh.vertices[15]) / 2f);
+            camera.DrawUpdate(0.5f);
+            Assert.Equal(new Vector2(290f, 135f) - camera.pos, (mesh.vertices[14] + mesh.vertices[15]) / 2f);
         }
 
         [Theory]

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Gakvu.Tests
@@ -12,6 +15,14 @@ namespace Gakvu.Tests
             Assert.IsType<GakvuGraphics>(AddPlayer(SlugcatStats.Name.White).graphicsModule);
             rainWorld.OnModsInit();
             Assert.Equal(atlases, Futile.atlasManager.loadedAtlases);
+
+            rainWorld.options.jollyColorMode = Options.JollyColorMode.AUTO;
+            TextWriter console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            PlayerGraphics.PopulateJollyColorArray(SlugcatStats.Name.White);
+            Console.SetOut(console);
+            Assert.Single(Regex.Matches(log.ToString(), "overriding auto color for player 1"));
         }
     }
 }
