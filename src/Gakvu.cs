@@ -26,7 +26,7 @@ namespace Gakvu
 
         private static void Init(On.RainWorld.orig_OnModsInit orig, RainWorld self)
         {
-            orig.Invoke(self);
+            orig(self);
             if (!initiated)
             {
                 initiated = true;
@@ -43,17 +43,17 @@ namespace Gakvu
         {
             if (ModManager.MSC && self.SlugCatClass == SlugcatStatsName.Slugpup)
             {
-                return orig.Invoke(self);
+                return orig(self);
             }
             if (self.room != null && self.room.game.IsArenaSession && !self.room.game.setupValues.arenaDefaultColors && !(ModManager.MSC && self.room.game.GetArenaGameSession.GameTypeSetup.gameType == MoreSlugcatsEnums.GameTypeID.Challenge))
             {
-                float num = 0.5f;
-                num += (int)self.playerState.slugcatCharacter * 0.25f;
-                if (num >= 1f)
+                float hue = 0.5f;
+                hue += (int)self.playerState.slugcatCharacter * 0.25f;
+                if (hue >= 1f)
                 {
-                    num -= 1f;
+                    hue -= 1f;
                 }
-                return Custom.HSL2RGB(num, 0.97f, 0.72f);
+                return Custom.HSL2RGB(hue, 0.97f, 0.72f);
             }
             if (ModManager.CoopAvailable && self.graphicsModule != null && (self.graphicsModule as PlayerGraphics).useJollyColor)
             {
@@ -77,13 +77,13 @@ namespace Gakvu
             }
             else
             {
-                orig.Invoke(self);
+                orig(self);
             }
         }
 
         private static void SpearDrawSprites(On.Spear.orig_DrawSprites orig, Spear self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
         {
-            orig.Invoke(self, sLeaser, rCam, timeStacker, camPos);
+            orig(self, sLeaser, rCam, timeStacker, camPos);
             if (self.IsNeedle)
             {
                 if (self.blink > 0 && Random.value < 0.5f)
@@ -132,53 +132,53 @@ namespace Gakvu
 
         private static void SpearUmbilicalDrawSprites(On.Spear.Umbilical.orig_DrawSprites orig, Spear.Umbilical self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
         {
-            orig.Invoke(self, sLeaser, rCam, timeStacker, camPos);
+            orig(self, sLeaser, rCam, timeStacker, camPos);
             if (self.spider.graphicsModule is GakvuGraphics)
             {
-                Vector2 vector;
+                Vector2 lastPoint;
                 if (self.LifeOfSegment(0) > 0f && self.spider != null)
                 {
-                    vector = Vector2.Lerp((self.spider.graphicsModule as GakvuGraphics).tail[0].lastPos, (self.spider.graphicsModule as GakvuGraphics).tail[0].pos, timeStacker);
+                    lastPoint = Vector2.Lerp((self.spider.graphicsModule as GakvuGraphics).tail[0].lastPos, (self.spider.graphicsModule as GakvuGraphics).tail[0].pos, timeStacker);
                 }
                 else
                 {
-                    vector = Vector2.Lerp(self.points[0, 1], self.points[0, 0], timeStacker);
+                    lastPoint = Vector2.Lerp(self.points[0, 1], self.points[0, 0], timeStacker);
                 }
-                float num = 0f;
-                float num2 = 1f;
+                float lastRad = 0f;
+                float lastLife = 1f;
                 for (int i = 0; i < self.points.GetLength(0); i++)
                 {
-                    float num3 = Mathf.InverseLerp(0f, self.points.GetLength(0) - 1, i);
-                    float num4 = self.LifeOfSegment(i);
+                    float fraction = Mathf.InverseLerp(0f, self.points.GetLength(0) - 1, i);
+                    float life = self.LifeOfSegment(i);
                     if (i < self.points.GetLength(0) - 1)
                     {
-                        num4 = Mathf.Min(num4, self.LifeOfSegment(i + 1));
+                        life = Mathf.Min(life, self.LifeOfSegment(i + 1));
                     }
-                    float num5 = 0.5f * Mathf.InverseLerp(0f, 0.3f, num4);
-                    Vector2 vector2 = Vector2.Lerp(self.points[i, 1], self.points[i, 0], timeStacker);
+                    float rad = 0.5f * Mathf.InverseLerp(0f, 0.3f, life);
+                    Vector2 point = Vector2.Lerp(self.points[i, 1], self.points[i, 0], timeStacker);
                     if (i == 0 && self.LifeOfSegment(0) > 0f)
                     {
-                        vector2 = vector;
+                        point = lastPoint;
                     }
                     else if (i == self.points.GetLength(0) - 1 && self.LifeOfSegment(i) > 0f)
                     {
-                        Vector2 vector4 = self.maggot.rotation;
-                        vector4.Scale(new Vector2(25f, 25f));
-                        vector2 = Vector2.Lerp(self.maggot.bodyChunks[0].lastPos - vector4, self.maggot.bodyChunks[0].pos - vector4, timeStacker);
+                        Vector2 needleOffset = self.maggot.rotation;
+                        needleOffset.Scale(new Vector2(25f, 25f));
+                        point = Vector2.Lerp(self.maggot.bodyChunks[0].lastPos - needleOffset, self.maggot.bodyChunks[0].pos - needleOffset, timeStacker);
                     }
-                    Vector2 vector3 = Custom.PerpendicularVector(vector2, vector);
-                    (sLeaser.sprites[0] as TriangleMesh).MoveVertice(i * 4, (vector + vector2) / 2f - vector3 * (num5 + num) * 0.5f - camPos);
-                    (sLeaser.sprites[0] as TriangleMesh).MoveVertice(i * 4 + 1, (vector + vector2) / 2f + vector3 * (num5 + num) * 0.5f - camPos);
-                    (sLeaser.sprites[0] as TriangleMesh).MoveVertice(i * 4 + 2, vector2 - vector3 * num5 - camPos);
-                    (sLeaser.sprites[0] as TriangleMesh).MoveVertice(i * 4 + 3, vector2 + vector3 * num5 - camPos);
-                    Color color = Color.Lerp(self.fogColor, Color.Lerp((self.spider.graphicsModule as GakvuGraphics).eyeColor, Color.Lerp((self.spider.graphicsModule as GakvuGraphics).eyeColor, new Color(1f, 1f, 1f), rCam.room.WaterShinyness(vector2, timeStacker)), 0.1f + 0.9f * Mathf.Pow(num3, 0.25f + num4)), Mathf.Min(num4, num2));
+                    Vector2 perp = Custom.PerpendicularVector(point, lastPoint);
+                    (sLeaser.sprites[0] as TriangleMesh).MoveVertice(i * 4, (lastPoint + point) / 2f - perp * (rad + lastRad) * 0.5f - camPos);
+                    (sLeaser.sprites[0] as TriangleMesh).MoveVertice(i * 4 + 1, (lastPoint + point) / 2f + perp * (rad + lastRad) * 0.5f - camPos);
+                    (sLeaser.sprites[0] as TriangleMesh).MoveVertice(i * 4 + 2, point - perp * rad - camPos);
+                    (sLeaser.sprites[0] as TriangleMesh).MoveVertice(i * 4 + 3, point + perp * rad - camPos);
+                    Color color = Color.Lerp(self.fogColor, Color.Lerp((self.spider.graphicsModule as GakvuGraphics).eyeColor, Color.Lerp((self.spider.graphicsModule as GakvuGraphics).eyeColor, new Color(1f, 1f, 1f), rCam.room.WaterShinyness(point, timeStacker)), 0.1f + 0.9f * Mathf.Pow(fraction, 0.25f + life)), Mathf.Min(life, lastLife));
                     for (int j = 0; j < 4; j++)
                     {
                         (sLeaser.sprites[0] as TriangleMesh).verticeColors[i * 4 + j] = color;
                     }
-                    vector = vector2;
-                    num = num5;
-                    num2 = num4;
+                    lastPoint = point;
+                    lastRad = rad;
+                    lastLife = life;
                 }
             }
         }
@@ -201,13 +201,13 @@ namespace Gakvu
 
         public static void ArenaSessionCtor(On.ArenaGameSession.orig_ctor orig, ArenaGameSession self, RainWorldGame game)
         {
-            orig.Invoke(self, game);
+            orig(self, game);
             arenaSpearColors = new Dictionary<Spear, Color>();
         }
 
         public static void PopulateJollyColorArray(On.PlayerGraphics.orig_PopulateJollyColorArray orig, SlugcatStats.Name reference)
         {
-            orig.Invoke(reference);
+            orig(reference);
             if (Custom.rainWorld.options.jollyColorMode == JollyColorMode.AUTO)
             {
                 for (int i = 0; i < jollyColors.Length; i++)
@@ -222,15 +222,15 @@ namespace Gakvu
                         jollyColors[0][2] = Color.green;
                         if (list.Count >= 1)
                         {
-                            jollyColors[0][0] = new Color?(Custom.hexToColor(list[0]));
+                            jollyColors[0][0] = Custom.hexToColor(list[0]);
                         }
                         if (list.Count >= 2)
                         {
-                            jollyColors[0][1] = new Color?(Custom.hexToColor(list[1]));
+                            jollyColors[0][1] = Custom.hexToColor(list[1]);
                         }
                         if (list.Count >= 3)
                         {
-                            jollyColors[0][2] = new Color?(Custom.hexToColor(list[2]));
+                            jollyColors[0][2] = Custom.hexToColor(list[2]);
                         }
                     }
                     else
@@ -245,28 +245,28 @@ namespace Gakvu
             }
         }
 
-        public static Color SlugcatColor(On.PlayerGraphics.orig_SlugcatColor orig, SlugcatStats.Name i)
+        public static Color SlugcatColor(On.PlayerGraphics.orig_SlugcatColor orig, SlugcatStats.Name slugcatID)
         {
             if (ModManager.CoopAvailable)
             {
-                int num = 0;
-                if (i == JollyEnums.Name.JollyPlayer2)
+                int playerNumber = 0;
+                if (slugcatID == JollyEnums.Name.JollyPlayer2)
                 {
-                    num = 1;
+                    playerNumber = 1;
                 }
-                if (i == JollyEnums.Name.JollyPlayer3)
+                if (slugcatID == JollyEnums.Name.JollyPlayer3)
                 {
-                    num = 2;
+                    playerNumber = 2;
                 }
-                if (i == JollyEnums.Name.JollyPlayer4)
+                if (slugcatID == JollyEnums.Name.JollyPlayer4)
                 {
-                    num = 3;
+                    playerNumber = 3;
                 }
                 if (Custom.rainWorld.options.jollyColorMode == JollyColorMode.AUTO || Custom.rainWorld.options.jollyColorMode == JollyColorMode.CUSTOM)
                 {
-                    return PlayerGraphics.JollyColor(num, 1);
+                    return PlayerGraphics.JollyColor(playerNumber, 1);
                 }
-                i = (Custom.rainWorld.options.jollyPlayerOptionsArray[num].playerClass ?? i);
+                slugcatID = (Custom.rainWorld.options.jollyPlayerOptionsArray[playerNumber].playerClass ?? slugcatID);
             }
             if (PlayerGraphics.CustomColorsEnabled())
             {
