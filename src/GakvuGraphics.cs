@@ -399,7 +399,7 @@ namespace Gakvu
                         sLeaser.sprites[this.firstTongueSprite].color = this.eyeColor;
                     }
                 }
-                float num = 0.5f + 0.5f * Mathf.Sin(Mathf.Lerp(this.lastBreath, this.breath, timeStacker) * 3.1415927f * 2f);
+                float num = 0.5f + 0.5f * Mathf.Sin(Mathf.Lerp(this.lastBreath, this.breath, timeStacker) * Mathf.PI * 2f);
                 if ((this.malnourished > 0f && !this.player.Malnourished) || (this.owner as Player).abstractCreature.Hypothermia > 0f)
                 {
                     this.ApplyPalette(sLeaser, rCam, rCam.currentPalette);
@@ -425,8 +425,8 @@ namespace Gakvu
                 sLeaser.sprites[this.HipsSprite].scaleX *= (fatness*bodyThickness);
                 sLeaser.sprites[this.HipsSprite].scaleX *= 0.9f;
                 sLeaser.sprites[this.firstBodySprite].scaleX *= (fatness * bodyThickness);
-                (sLeaser.sprites[this.HeadSprite(0)] as FSprite).scaleX = (bodyThickness);
-                (sLeaser.sprites[this.HeadSprite(1)] as FSprite).scaleX = (bodyThickness);
+                sLeaser.sprites[this.HeadSprite(0)].scaleX = (bodyThickness);
+                sLeaser.sprites[this.HeadSprite(1)].scaleX = (bodyThickness);
 
 
                 this.gTailSpecks.DrawSprites(sLeaser, rCam, timeStacker, camPos);
@@ -458,13 +458,13 @@ namespace Gakvu
                     num6 = this.tail[k].StretchedRad;
                     vector4 = vector6;
                 }
-                float num7 = Custom.AimFromOneVectorToAnother(Vector2.Lerp(vector, a, 0.5f), a2);
-                int num8 = Mathf.RoundToInt(Mathf.Abs(num7 / 360f * 34f));
+                float headRotation = Custom.AimFromOneVectorToAnother(Vector2.Lerp(vector, a, 0.5f), a2);
+                int headFrame = Mathf.RoundToInt(Mathf.Abs(headRotation / 360f * 34f));
                 bool flag = this.player.bodyMode == Player.BodyModeIndex.Swimming && this.player.input[0].x != 0;
                 if (this.player.sleepCurlUp > 0f)
                 {
-                    num8 = 7;
-                    num8 = Custom.IntClamp((int)Mathf.Lerp((float)num8, 4f, this.player.sleepCurlUp), 0, 8);
+                    headFrame = 7;
+                    headFrame = Custom.IntClamp((int)Mathf.Lerp(headFrame, 4f, this.player.sleepCurlUp), 0, 8);
                 }
                 Vector2 vector8 = Vector2.Lerp(this.lastLookDir, this.lookDirection, timeStacker) * 3f * (1f - this.player.sleepCurlUp);
                 float b = Mathf.InverseLerp(18f, 0f, Mathf.Abs(vector8.x));
@@ -472,11 +472,11 @@ namespace Gakvu
                 if (this.player.sleepCurlUp > 0f)
                 {
                     flag = true;
-                    (sLeaser.sprites[this.firstFaceSprite] as FSprite).scaleX = Mathf.Sign(a.x - vector.x);
-                    (sLeaser.sprites[this.firstFaceSprite] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((this.blink > 0) ? "B" : "A") + Custom.IntClamp((int)Mathf.Lerp((float)num8, 1f, this.player.sleepCurlUp), 0, 8).ToString());
-                    (sLeaser.sprites[this.firstFaceSprite] as FSprite).rotation = num7 * (1f - this.player.sleepCurlUp);
-                    (sLeaser.sprites[this.firstFaceSprite + 1] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((this.blink > 0) ? "B" : "A") + Custom.IntClamp((int)Mathf.Lerp((float)num8, 1f, this.player.sleepCurlUp), 0, 8).ToString());
-                    num7 = Mathf.Lerp(num7, 45f * Mathf.Sign(a.x - vector.x), this.player.sleepCurlUp);
+                    sLeaser.sprites[this.firstFaceSprite].scaleX = Mathf.Sign(a.x - vector.x);
+                    sLeaser.sprites[this.firstFaceSprite].element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((this.blink > 0) ? "B" : "A") + Custom.IntClamp((int)Mathf.Lerp(headFrame, 1f, this.player.sleepCurlUp), 0, 8));
+                    sLeaser.sprites[this.firstFaceSprite].rotation = headRotation * (1f - this.player.sleepCurlUp);
+                    sLeaser.sprites[this.firstFaceSprite + 1].element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((this.blink > 0) ? "B" : "A") + Custom.IntClamp((int)Mathf.Lerp(headFrame, 1f, this.player.sleepCurlUp), 0, 8));
+                    headRotation = Mathf.Lerp(headRotation, 45f * Mathf.Sign(a.x - vector.x), this.player.sleepCurlUp);
                     a2.y += 1f * this.player.sleepCurlUp;
                     a2.x += Mathf.Sign(a.x - vector.x) * 2f * this.player.sleepCurlUp;
                     vector8.y -= 2f * this.player.sleepCurlUp;
@@ -485,21 +485,21 @@ namespace Gakvu
                 else if (this.owner.room != null && this.owner.room.gravity == 0f)
                 {
                     flag2 = true;
-                    num8 = 0;
-                    (sLeaser.sprites[this.firstFaceSprite] as FSprite).rotation = num7;
-                    if ((this.player as Creature).Consious)
+                    headFrame = 0;
+                    sLeaser.sprites[this.firstFaceSprite].rotation = headRotation;
+                    if (this.player.Consious)
                     {
-                        (sLeaser.sprites[this.firstFaceSprite] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((this.blink > 0) ? "B" : "A") + "0");
-                        (sLeaser.sprites[this.firstFaceSprite + 1] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((this.blink > 0) ? "B" : "A") + "0");
+                        sLeaser.sprites[this.firstFaceSprite].element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((this.blink > 0) ? "B" : "A") + "0");
+                        sLeaser.sprites[this.firstFaceSprite + 1].element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((this.blink > 0) ? "B" : "A") + "0");
                     }
 
                     else
                     {
-                        (sLeaser.sprites[this.firstFaceSprite] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(this.sprites[1] + (!(this.player as Creature).dead ? "Stunned" : "Dead"));
-                        (sLeaser.sprites[this.firstFaceSprite + 1] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + (!(this.player as Creature).dead ? "Stunned" : "Dead"));
+                        sLeaser.sprites[this.firstFaceSprite].element = Futile.atlasManager.GetElementWithName(this.sprites[1] + (!this.player.dead ? "Stunned" : "Dead"));
+                        sLeaser.sprites[this.firstFaceSprite + 1].element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + (!this.player.dead ? "Stunned" : "Dead"));
                     }
                 }
-                else if ((this.player as Creature).Consious)
+                else if (this.player.Consious)
                 {
                     if ((this.player.bodyMode == Player.BodyModeIndex.Stand && this.player.input[0].x != 0) || this.player.bodyMode == Player.BodyModeIndex.Crawl)
                     {
@@ -507,20 +507,20 @@ namespace Gakvu
                         if (this.player.bodyMode == Player.BodyModeIndex.Crawl)
                         {
                             b = 0.7f;
-                            num8 = 7;
-                            (sLeaser.sprites[this.firstFaceSprite] as FSprite).scaleX = Mathf.Sign(a.x - vector.x);
+                            headFrame = 7;
+                            sLeaser.sprites[this.firstFaceSprite].scaleX = Mathf.Sign(a.x - vector.x);
                         }
                         else
                         {
                             b = 0.7f;
-                            num8 = 6;
-                            (sLeaser.sprites[this.firstFaceSprite] as FSprite).scaleX = ((num7 >= 0f) ? 1f : -1f);
+                            headFrame = 6;
+                            sLeaser.sprites[this.firstFaceSprite].scaleX = ((headRotation >= 0f) ? 1f : -1f);
                         }
                         flag = true;
                         vector8.x = 0f;
                         sLeaser.sprites[this.firstFaceSprite].y += 1f;
-                        (sLeaser.sprites[this.firstFaceSprite] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((this.blink > 0) ? "B" : "A") + "4");
-                        (sLeaser.sprites[this.firstFaceSprite + 1] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((this.blink > 0) ? "B" : "A") + "4");
+                        sLeaser.sprites[this.firstFaceSprite].element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((this.blink > 0) ? "B" : "A") + "4");
+                        sLeaser.sprites[this.firstFaceSprite + 1].element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((this.blink > 0) ? "B" : "A") + "4");
                     }
                     else
                     {
@@ -528,40 +528,40 @@ namespace Gakvu
                         normalized2.x *= 1f - vector8.magnitude / 3f;
                         normalized2 = normalized2.normalized;
                         if (Mathf.Abs(vector8.x) < 0.1f)
-                            (sLeaser.sprites[this.firstFaceSprite] as FSprite).scaleX = ((num7 >= 0f) ? 1f : -1f);
+                            sLeaser.sprites[this.firstFaceSprite].scaleX = ((headRotation >= 0f) ? 1f : -1f);
                         else
                         {
-                            (sLeaser.sprites[this.firstFaceSprite] as FSprite).scaleX = Mathf.Sign(vector8.x);
+                            sLeaser.sprites[this.firstFaceSprite].scaleX = Mathf.Sign(vector8.x);
                         }
-                        (sLeaser.sprites[this.firstFaceSprite] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((this.blink > 0) ? "B" : "A") + Mathf.RoundToInt(Mathf.Abs(Custom.AimFromOneVectorToAnother(new Vector2(0f, 0f), normalized2) / 22.5f)).ToString());
-                        (sLeaser.sprites[this.firstFaceSprite + 1] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((this.blink > 0) ? "B" : "A") + Mathf.RoundToInt(Mathf.Abs(Custom.AimFromOneVectorToAnother(new Vector2(0f, 0f), normalized2) / 22.5f)).ToString());
+                        sLeaser.sprites[this.firstFaceSprite].element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((this.blink > 0) ? "B" : "A") + Mathf.RoundToInt(Mathf.Abs(Custom.AimFromOneVectorToAnother(new Vector2(0f, 0f), normalized2) / 22.5f)));
+                        sLeaser.sprites[this.firstFaceSprite + 1].element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((this.blink > 0) ? "B" : "A") + Mathf.RoundToInt(Mathf.Abs(Custom.AimFromOneVectorToAnother(new Vector2(0f, 0f), normalized2) / 22.5f)));
                     }
-                    (sLeaser.sprites[this.firstFaceSprite] as FSprite).rotation = 0f;
+                    sLeaser.sprites[this.firstFaceSprite].rotation = 0f;
 
                 }
                 else
                 {
                     flag2 = true;
                     vector8 *= 0f;
-                    num8 = 0;
-                    (sLeaser.sprites[this.firstFaceSprite] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((!(this.player as Creature).dead) ? "Stunned" : "Dead"));
-                    (sLeaser.sprites[this.firstFaceSprite + 1] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((!(this.player as Creature).dead) ? "Stunned" : "Dead"));
-                    (sLeaser.sprites[this.firstFaceSprite] as FSprite).rotation = num7;
+                    headFrame = 0;
+                    sLeaser.sprites[this.firstFaceSprite].element = Futile.atlasManager.GetElementWithName(this.sprites[1] + ((!this.player.dead) ? "Stunned" : "Dead"));
+                    sLeaser.sprites[this.firstFaceSprite + 1].element = Futile.atlasManager.GetElementWithName("GakvuFaceDetail" + ((!this.player.dead) ? "Stunned" : "Dead"));
+                    sLeaser.sprites[this.firstFaceSprite].rotation = headRotation;
                 }
-                (sLeaser.sprites[this.HeadSprite(0)] as FSprite).x = a2.x - camPos.x;
-                (sLeaser.sprites[this.HeadSprite(0)] as FSprite).y = a2.y - camPos.y;
-                (sLeaser.sprites[this.HeadSprite(0)] as FSprite).rotation = num7;
-                (sLeaser.sprites[this.HeadSprite(0)] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("GakvuHead" + num8.ToString());
-                (sLeaser.sprites[this.HeadSprite(0)] as FSprite).rotation = num7;
-                (sLeaser.sprites[this.HeadSprite(0)] as FSprite).scaleX *= ((num7 >= 0f) ? 1f : -1f);
-                (sLeaser.sprites[this.HeadSprite(1)] as FSprite).x = a2.x - camPos.x;
-                (sLeaser.sprites[this.HeadSprite(1)] as FSprite).y = a2.y - camPos.y;
-                (sLeaser.sprites[this.HeadSprite(1)] as FSprite).rotation = num7;
-                (sLeaser.sprites[this.HeadSprite(1)] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("GakvuHeadAccent" + num8.ToString());
-                (sLeaser.sprites[this.HeadSprite(1)] as FSprite).rotation = num7;
-                (sLeaser.sprites[this.HeadSprite(1)] as FSprite).scaleX *= ((num7 >= 0f) ? 1f : -1f);
-                (sLeaser.sprites[this.firstFaceSprite] as FSprite).x = a2.x + vector8.x - camPos.x;
-                (sLeaser.sprites[this.firstFaceSprite] as FSprite).y = a2.y + vector8.y - 2f - camPos.y;
+                sLeaser.sprites[this.HeadSprite(0)].x = a2.x - camPos.x;
+                sLeaser.sprites[this.HeadSprite(0)].y = a2.y - camPos.y;
+                sLeaser.sprites[this.HeadSprite(0)].rotation = headRotation;
+                sLeaser.sprites[this.HeadSprite(0)].element = Futile.atlasManager.GetElementWithName("GakvuHead" + headFrame);
+                sLeaser.sprites[this.HeadSprite(0)].rotation = headRotation;
+                sLeaser.sprites[this.HeadSprite(0)].scaleX *= ((headRotation >= 0f) ? 1f : -1f);
+                sLeaser.sprites[this.HeadSprite(1)].x = a2.x - camPos.x;
+                sLeaser.sprites[this.HeadSprite(1)].y = a2.y - camPos.y;
+                sLeaser.sprites[this.HeadSprite(1)].rotation = headRotation;
+                sLeaser.sprites[this.HeadSprite(1)].element = Futile.atlasManager.GetElementWithName("GakvuHeadAccent" + headFrame);
+                sLeaser.sprites[this.HeadSprite(1)].rotation = headRotation;
+                sLeaser.sprites[this.HeadSprite(1)].scaleX *= ((headRotation >= 0f) ? 1f : -1f);
+                sLeaser.sprites[this.firstFaceSprite].x = a2.x + vector8.x - camPos.x;
+                sLeaser.sprites[this.firstFaceSprite].y = a2.y + vector8.y - 2f - camPos.y;
                 Vector2 vector9 = Vector2.Lerp(this.legs.lastPos, this.legs.pos, timeStacker);
                 sLeaser.sprites[this.LegsSprite].x = vector9.x - camPos.x;
                 sLeaser.sprites[this.LegsSprite].y = vector9.y - camPos.y;
@@ -609,14 +609,14 @@ namespace Gakvu
                         elementName = this.sprites[5] + "VerticalPole";
                         sLeaser.sprites[this.LegsSprite].scaleX = (float)((this.player.flipDirection <= 0) ? -1 : 1);
                         sLeaser.sprites[this.LegsSprite].y = Mathf.Clamp(sLeaser.sprites[this.LegsSprite].y, vector.y - 6f - camPos.y, vector.y + 4f - camPos.y);
-                        (sLeaser.sprites[this.ArmSprite(0, 1)] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
-                        (sLeaser.sprites[this.ArmSprite(1, 1)] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
+                        sLeaser.sprites[this.ArmSprite(0, 1)].element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
+                        sLeaser.sprites[this.ArmSprite(1, 1)].element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
 
                     }
                     else if (this.player.animation == Player.AnimationIndex.HangFromBeam)
                     {
-                        (sLeaser.sprites[this.ArmSprite(0, 1)] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand2");
-                        (sLeaser.sprites[this.ArmSprite(1, 1)] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand2");
+                        sLeaser.sprites[this.ArmSprite(0, 1)].element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand2");
+                        sLeaser.sprites[this.ArmSprite(1, 1)].element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand2");
 
                     }
                 }
@@ -642,10 +642,10 @@ namespace Gakvu
                 }
                 else if (this.player.bodyMode == Player.BodyModeIndex.ZeroG && this.player.animation == Player.AnimationIndex.ZeroGPoleGrab)
                 {
-                    (sLeaser.sprites[this.ArmSprite(0, 1)] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
-                    (sLeaser.sprites[this.ArmSprite(1, 1)] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
+                    sLeaser.sprites[this.ArmSprite(0, 1)].element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
+                    sLeaser.sprites[this.ArmSprite(1, 1)].element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
                 }
-                (sLeaser.sprites[this.LegsSprite] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(elementName);
+                sLeaser.sprites[this.LegsSprite].element = Futile.atlasManager.GetElementWithName(elementName);
                 sLeaser.sprites[LegsSprite].scaleX *= bodyThickness;
 
                 for (int l = 0; l < 2; l++)
@@ -653,8 +653,8 @@ namespace Gakvu
                     Vector2 vector11 = Vector2.Lerp(this.hands[l].lastPos, this.hands[l].pos, timeStacker);
                     if (this.hands[l].mode != Limb.Mode.Retracted)
                     {
-                        (sLeaser.sprites[this.ArmSprite(l, 0)] as FSprite).x = vector11.x - camPos.x;
-                        (sLeaser.sprites[this.ArmSprite(l, 0)] as FSprite).y = vector11.y - camPos.y;
+                        sLeaser.sprites[this.ArmSprite(l, 0)].x = vector11.x - camPos.x;
+                        sLeaser.sprites[this.ArmSprite(l, 0)].y = vector11.y - camPos.y;
                         float num14 = 4.5f / (this.hands[l].retractCounter + 1f);
                         if ((this.player.animation == Player.AnimationIndex.StandOnBeam || this.player.animation == Player.AnimationIndex.BeamTip) && this.disbalanceAmount <= 40f && this.hands[l].mode == Limb.Mode.HuntRelativePosition)
                         {
@@ -664,40 +664,40 @@ namespace Gakvu
                         {
                             num14 *= 0.5f;
                         }
-                        num14 *= Mathf.Abs(Mathf.Cos(Custom.AimFromOneVectorToAnother(vector, a) / 360f * 3.1415927f * 2f));
+                        num14 *= Mathf.Abs(Mathf.Cos(Custom.AimFromOneVectorToAnother(vector, a) / 360f * Mathf.PI * 2f));
 
                         Vector2 pos = a + Custom.RotateAroundOrigo(new Vector2((-1f + 2f * (float)l) * num14 * bodyThickness * fatness, -3.5f * (1f + height / -3f)), Custom.AimFromOneVectorToAnother(vector, a));
-                        (sLeaser.sprites[this.ArmSprite(l, 0)] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(this.sprites[2] + Mathf.RoundToInt(Mathf.Clamp((Vector2.Distance(vector11, pos) / 2f), 0f, 12f)));
-                        (sLeaser.sprites[this.ArmSprite(l, 0)] as FSprite).rotation = Custom.AimFromOneVectorToAnother(vector11, pos) + 90f;
+                        sLeaser.sprites[this.ArmSprite(l, 0)].element = Futile.atlasManager.GetElementWithName(this.sprites[2] + Mathf.RoundToInt(Mathf.Clamp((Vector2.Distance(vector11, pos) / 2f), 0f, 12f)));
+                        sLeaser.sprites[this.ArmSprite(l, 0)].rotation = Custom.AimFromOneVectorToAnother(vector11, pos) + 90f;
                         if (this.player.bodyMode == Player.BodyModeIndex.Crawl)
                         {
-                            (sLeaser.sprites[this.ArmSprite(l, 0)] as FSprite).scaleY = ((a.x < vector.x) ? -1f : 1f);
+                            sLeaser.sprites[this.ArmSprite(l, 0)].scaleY = ((a.x < vector.x) ? -1f : 1f);
                         }
                         else if (this.player.bodyMode == Player.BodyModeIndex.WallClimb)
                         {
-                            (sLeaser.sprites[this.ArmSprite(l, 0)] as FSprite).scaleY = ((this.player.flipDirection != -1) ? 1f : -1f);
+                            sLeaser.sprites[this.ArmSprite(l, 0)].scaleY = ((this.player.flipDirection != -1) ? 1f : -1f);
                         }
                         else
                         {
-                            (sLeaser.sprites[this.ArmSprite(l, 0)] as FSprite).scaleY = Mathf.Sign(Custom.DistanceToLine(vector11, a, vector));
+                            sLeaser.sprites[this.ArmSprite(l, 0)].scaleY = Mathf.Sign(Custom.DistanceToLine(vector11, a, vector));
                         }
                         if (this.player.animation == Player.AnimationIndex.HangUnderVerticalBeam)
                         {
-                            (sLeaser.sprites[this.ArmSprite(l, 0)] as FSprite).scaleY = ((l != 0) ? -1f : 1f);
+                            sLeaser.sprites[this.ArmSprite(l, 0)].scaleY = ((l != 0) ? -1f : 1f);
                         }
                     }
                     
 
-                    (sLeaser.sprites[this.ArmSprite(l, 0)] as FSprite).isVisible = this.hands[l].mode != Limb.Mode.Retracted && ((this.player.animation != Player.AnimationIndex.ClimbOnBeam && this.player.animation != Player.AnimationIndex.ZeroGPoleGrab) || !this.hands[l].reachedSnapPosition);
+                    sLeaser.sprites[this.ArmSprite(l, 0)].isVisible = this.hands[l].mode != Limb.Mode.Retracted && ((this.player.animation != Player.AnimationIndex.ClimbOnBeam && this.player.animation != Player.AnimationIndex.ZeroGPoleGrab) || !this.hands[l].reachedSnapPosition);
                     if ((this.player.animation == Player.AnimationIndex.ClimbOnBeam || this.player.animation == Player.AnimationIndex.HangFromBeam || this.player.animation == Player.AnimationIndex.GetUpOnBeam || this.player.animation == Player.AnimationIndex.ZeroGPoleGrab) && this.hands[l].reachedSnapPosition)
                     {
-                        (sLeaser.sprites[this.ArmSprite(l, 1)] as FSprite).x = vector11.x - camPos.x;
-                        (sLeaser.sprites[this.ArmSprite(l, 1)] as FSprite).y = vector11.y - camPos.y + ((this.player.animation == Player.AnimationIndex.ClimbOnBeam || this.player.animation == Player.AnimationIndex.ZeroGPoleGrab) ? 0f : 3f);
-                        (sLeaser.sprites[this.ArmSprite(l, 1)] as FSprite).isVisible = true;
+                        sLeaser.sprites[this.ArmSprite(l, 1)].x = vector11.x - camPos.x;
+                        sLeaser.sprites[this.ArmSprite(l, 1)].y = vector11.y - camPos.y + ((this.player.animation == Player.AnimationIndex.ClimbOnBeam || this.player.animation == Player.AnimationIndex.ZeroGPoleGrab) ? 0f : 3f);
+                        sLeaser.sprites[this.ArmSprite(l, 1)].isVisible = true;
                     }
                     else
                     {
-                        (sLeaser.sprites[this.ArmSprite(l, 1)] as FSprite).isVisible = false;
+                        sLeaser.sprites[this.ArmSprite(l, 1)].isVisible = false;
                     }
                 }
                 Vector2 vector13 = a2 + Custom.DirVec(vector, a2) * 30f + new Vector2(0f, 30f);
@@ -728,7 +728,7 @@ namespace Gakvu
                                 vector = Vector2.Lerp(this.ropeSegments[segs].lastPos, this.ropeSegments[segs].pos, timeStacker);
                             }
                             Vector2 a3 = Custom.PerpendicularVector((a - vector).normalized);
-                            float num20 = 0.2f + 1.6f * Mathf.Lerp(1f, num17, Mathf.Pow(Mathf.Sin(num19 * 3.1415927f), 0.7f));
+                            float num20 = 0.2f + 1.6f * Mathf.Lerp(1f, num17, Mathf.Pow(Mathf.Sin(num19 * Mathf.PI), 0.7f));
                             Vector2 b18 = a - a3 * num20;
                             Vector2 b19 = vector + a3 * num20;
                             float num21 = Mathf.Sqrt(Mathf.Pow(b18.x - b19.x, 2f) + Mathf.Pow(b18.y - b19.y, 2f));
@@ -1104,11 +1104,11 @@ namespace Gakvu
                         }
                         Vector2 a = playerSpineData.pos + playerSpineData.perp * playerSpineData.rad * num;
                         Vector2 a2 = playerSpineData2.pos + playerSpineData2.perp * playerSpineData2.rad * num;
-                        (sLeaser.sprites[this.startSprite + i * this.lines + j] as FSprite).x = (a.x + a2.x) * 0.5f - camPos.x;
-                        (sLeaser.sprites[this.startSprite + i * this.lines + j] as FSprite).y = (a.y + a2.y) * 0.5f - camPos.y;
-                        (sLeaser.sprites[this.startSprite + i * this.lines + j] as FSprite).rotation = Custom.AimFromOneVectorToAnother(a, a2);
-                        (sLeaser.sprites[this.startSprite + i * this.lines + j] as FSprite).scaleX = Custom.LerpMap(Mathf.Abs(num), 0.4f, 1f, playerSpineData2.rad * 3.5f / (float)this.rows * 0.75f, 0.25f) / 10f;
-                        (sLeaser.sprites[this.startSprite + i * this.lines + j] as FSprite).scaleY = Vector2.Distance(a, a2) * 1.1f / 20f;
+                        sLeaser.sprites[this.startSprite + i * this.lines + j].x = (a.x + a2.x) * 0.5f - camPos.x;
+                        sLeaser.sprites[this.startSprite + i * this.lines + j].y = (a.y + a2.y) * 0.5f - camPos.y;
+                        sLeaser.sprites[this.startSprite + i * this.lines + j].rotation = Custom.AimFromOneVectorToAnother(a, a2);
+                        sLeaser.sprites[this.startSprite + i * this.lines + j].scaleX = Custom.LerpMap(Mathf.Abs(num), 0.4f, 1f, playerSpineData2.rad * 3.5f / this.rows * 0.75f, 0.25f) / 10f;
+                        sLeaser.sprites[this.startSprite + i * this.lines + j].scaleY = Vector2.Distance(a, a2) * 1.1f / 20f;
                         float f = Mathf.InverseLerp(0.5f, 1f, Mathf.Abs(Vector2.Dot(Custom.DirVec(a2, a), Custom.DegToVec(-45f + 120f * num))));
                         f = Custom.LerpMap(Mathf.Abs(num), 0.5f, 1f, 0.3f, 0f) + 0.7f * Mathf.Pow(f * Mathf.Pow(0.5f, 0.3f), Mathf.Lerp(2f, 0.5f, p));
                         if (p < 0.5f)
@@ -1128,13 +1128,13 @@ namespace Gakvu
                         {
                             if (i == this.spearRow && j == spearLine)
                             {
-                                (sLeaser.sprites[this.startSprite + i * this.lines + j] as FSprite).scaleX *= (1f + this.spearProg * 2f);
-                                (sLeaser.sprites[this.startSprite + i * this.lines + j] as FSprite).scaleY *= (1f + this.spearProg * 2f);
+                                sLeaser.sprites[this.startSprite + i * this.lines + j].scaleX *= (1f + this.spearProg * 2f);
+                                sLeaser.sprites[this.startSprite + i * this.lines + j].scaleY *= (1f + this.spearProg * 2f);
                             }
                             else if (i == this.spearRow + 1 && j == spearLine || i == this.spearRow - 1 && j == spearLine || i == this.spearRow && j == spearLine + 1 || i == this.spearRow && j == spearLine - 1)
                             {
-                                (sLeaser.sprites[this.startSprite + i * this.lines + j] as FSprite).scaleX *= (1f + this.spearProg);
-                                (sLeaser.sprites[this.startSprite + i * this.lines + j] as FSprite).scaleY *= (1f + this.spearProg);
+                                sLeaser.sprites[this.startSprite + i * this.lines + j].scaleX *= (1f + this.spearProg);
+                                sLeaser.sprites[this.startSprite + i * this.lines + j].scaleY *= (1f + this.spearProg);
                             }
                         }
 
@@ -1149,9 +1149,9 @@ namespace Gakvu
                                 perp.y *= -1f;
                                 perp.x *= -1f;
                             }
-                            (sLeaser.sprites[this.startSprite + this.lines * this.rows] as FSprite).rotation = Custom.VecToDeg(perp);
-                            (sLeaser.sprites[this.startSprite + this.lines * this.rows] as FSprite).scaleY = -this.spearProg * 0.5f;
-                            (sLeaser.sprites[this.startSprite + this.lines * this.rows] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("BioSpear" + (this.spearType % 3 + 1).ToString());
+                            sLeaser.sprites[this.startSprite + this.lines * this.rows].rotation = Custom.VecToDeg(perp);
+                            sLeaser.sprites[this.startSprite + this.lines * this.rows].scaleY = -this.spearProg * 0.5f;
+                            sLeaser.sprites[this.startSprite + this.lines * this.rows].element = Futile.atlasManager.GetElementWithName("BioSpear" + (this.spearType % 3 + 1));
                         }
                     }
                     playerSpineData = playerSpineData2;

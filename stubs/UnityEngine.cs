@@ -112,6 +112,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float PI = (float)Math.PI;
+
         public static float Sin(float f) => (float)Math.Sin(f);
 
         public static float Cos(float f) => (float)Math.Cos(f);
